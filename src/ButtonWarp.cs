@@ -94,7 +94,7 @@ public class ButtonWarp : ButtonBasic
 		{
 			if(!BaseBoardSystem.isTargettingMagnet)
 			{
-				if(messagee != null && message != GlobalDefination.MESSAGE_TYPE.NONE)
+				if(messagee != null && message != GlobalDefination.ControllerAction.NONE)
 				{
 					messagee.SendMessage(message.ToString());
 					AudioManager.Instance.PlaySoundEffect(m_clickId);

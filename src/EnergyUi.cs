@@ -7,7 +7,7 @@ public class EnergyUi : MonoBehaviour
 	
 	public GameObject m_energyCriticalEffect;
 	
-	public SpriteButtonToggle m_energyImage;
+	public ButtonToggle m_energyImage;
 	
 	public Color m_warnTextColor;
 	

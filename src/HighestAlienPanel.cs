@@ -13,7 +13,7 @@ public class HighestAlienPanel : MonoBehaviour {
 	public Vector2 m_tileSize = new Vector2(60f, 60f);
 	public MovementSystem m_moveSystem;
 	public int m_maxAlienPerRow = 5;
-	public SpriteButtonWarp m_wormHolePart;
+	public ButtonWarp m_wormHolePart;
 	public UiPanel m_uiPanelScript;
 
 	public struct MaxAlienShowCaseStruct

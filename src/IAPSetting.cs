@@ -6,7 +6,7 @@ public class IAPSetting
     /** 
      * server address to check receipts.
 	 */
-    public const string SERVER_URL = "https://receipt-check.example";
+    public static string SERVER_URL { get { return System.Environment.GetEnvironmentVariable("IAP_SERVER_URL") ?? "http://127.0.0.1:8089"; } }
     
     /// <summary>
     /// Sent to the purchase callback for both a failed request and a rejected receipt.

@@ -346,12 +346,12 @@ public class MainMenu : MonoBehaviour {
             GameSystem.m_isWatchingVideo = true;
             VideoAdAgent.Instance.ShowVideoAds("goldenFairy", onFairyVideoDone);
             m_fairyButton.gameObject.SetActive(false);
-            GAAgent.Instance.sendEvent("Golden_Alien", "Yes",(m_isFairyRewardGold ? "GOLD_" : "FPTicket_")+m_fairyRewardAmount);
+            GAAgent.Instance.sendEvent("Golden_Alien", "Yes",(m_isFairyRewardGold ? "GOLD_" : "FPTicket_")+m_fairyRewardAmount, 1L);
         }
         else
         {
             m_fairyButton.setFlyAway();
-            GAAgent.Instance.sendEvent("Golden_Alien","No", (m_isFairyRewardGold ? "GOLD_" : "FPTicket_") + m_fairyRewardAmount);
+            GAAgent.Instance.sendEvent("Golden_Alien","No", (m_isFairyRewardGold ? "GOLD_" : "FPTicket_") + m_fairyRewardAmount, 1L);
             
         }
         setNewFairyTime();

@@ -6,6 +6,16 @@ using Holoville.HOTween.Core;
 namespace EvmeVan{
 	public class SplashScreen : MonoBehaviour {
 		 public SpriteRenderer m_logoSprite;
+
+		void Awake()
+		{
+			// The game's start: language, strings, fonts and the game system before anything reads them.
+			LocalizationSystem.init();
+			StringTable.init();
+			FontSystem.getInstance().init();
+			GameSystem.getInstance();
+			GameSystem.adjustCamera();
+		}
 		
 		void Start () 
 		{

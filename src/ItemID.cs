@@ -1,0 +1,11 @@
+public enum ItemID
+{
+	GOLD,
+	FP_EXENTRY,
+	FRUIT,
+	FORK,
+	SHUFFLE,
+	K_BUG,
+	G_PLANT,
+	CONVERTER
+}

@@ -1,0 +1,5 @@
+public enum TILE_TYPE
+{
+	STILL,
+	SILHOUETTE
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine's Font (no engine on this machine).
+namespace UnityEngine
+{
+    public class Font : Object
+    {
+        public Material material { get; set; }
+
+        public Font(string name)
+        {
+            this.name = name;
+            material = new Material();
+            material.name = name;
+        }
+    }
+}

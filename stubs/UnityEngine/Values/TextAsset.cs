@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine's TextAsset (no engine on this machine).
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        private readonly string m_text;
+
+        public TextAsset(string text) { m_text = text ?? ""; }
+
+        public string text { get { return m_text; } }
+        public byte[] bytes { get { return Encoding.UTF8.GetBytes(m_text); } }
+    }
+}

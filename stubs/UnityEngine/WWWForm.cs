@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine's WWWForm (no engine on this machine): fields sent as
+// application/x-www-form-urlencoded.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
+
+        public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+    }
+}
