@@ -72,6 +72,8 @@ public static class GameHost
 					refill((IList)value, (IList)first.Value);
 				else if(value is IDictionary)
 					refill((IDictionary)value, (IDictionary)first.Value);
+				else if(isSet(value))
+					refill(value, first.Value);
 			}
 			else
 				first.Key.SetValue(null, copyOf(first.Value));
@@ -92,7 +94,20 @@ public static class GameHost
 			return refill((IList)Activator.CreateInstance(value.GetType()), (IList)value);
 		if(value is IDictionary)
 			return refill((IDictionary)Activator.CreateInstance(value.GetType()), (IDictionary)value);
+		if(isSet(value))
+			return Activator.CreateInstance(value.GetType(), value);
 		return value;
+	}
+
+	static bool isSet(object value)
+	{
+		return value != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(HashSet<>);
+	}
+
+	static void refill(object targetSet, object sourceSet)
+	{
+		targetSet.GetType().GetMethod("Clear").Invoke(targetSet, null);
+		targetSet.GetType().GetMethod("UnionWith").Invoke(targetSet, new[] { sourceSet });
 	}
 
 	static IList refill(IList target, IList source)

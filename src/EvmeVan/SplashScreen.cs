@@ -15,6 +15,8 @@ namespace EvmeVan{
 			FontSystem.getInstance().init();
 			GameSystem.getInstance();
 			GameSystem.adjustCamera();
+			// the pop manager is not taken yet, so its loading text is moved with the camera here
+			MonoSingleton<PopUpManager>.Instance.resetLoading();
 		}
 		
 		void Start () 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's AudioSource (no engine on this machine): no sound is made; it keeps
-// the clip, volume and loop flag, and counts as playing from Play until Stop.
+// the clip, volume and loop flag, counts as playing from Play until Stop, and lists its one-shots.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -15,6 +15,9 @@ namespace UnityEngine
 
         public void Stop() { m_playing = false; }
 
-        public void PlayOneShot(AudioClip oneShot) { }
+        // Not in Unity: the clips played as one-shots, so the host can tell which sounds were made.
+        public readonly System.Collections.Generic.List<AudioClip> playedOneShots = new System.Collections.Generic.List<AudioClip>();
+
+        public void PlayOneShot(AudioClip oneShot) { playedOneShots.Add(oneShot); }
     }
 }

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class LocalizationTests
+{
+	const string LANGUAGE = "HiveCurrentLanguage";
+
+	[Fact]
+	public void SavedLanguageGivesItsStringsAndFontSizesAndASwitchReappliesThem()
+	{
+		string folder = Directory.CreateTempSubdirectory("game-test-").FullName;
+		GameHost.Fresh(folder);
+		PlayerPrefs.SetString(LANGUAGE, "Spanish");
+		PlayerPrefs.Save();
+		GameHost.StartToMainMenu(folder);
+		Assert.Equal(LocalizationSystem.Languages.Spanish, LocalizationSystem.getCurrentLanguage());
+		Assert.Equal("Aceptar", StringTable.getString(49));
+
+		GameObject templates = PopUpManager.Instance.m_popInstancesParent;
+		templates.SetActive(true);
+		TextMesh text = new GameObject("Caption").AddComponent<TextMesh>();
+		text.transform.parent = templates.transform;
+		LocalizeFont localize = text.gameObject.AddComponent<LocalizeFont>();
+		localize.m_defination = GlobalDefination.FontDefination.TITLE;
+		localize.m_fontProperties = new List<LocalizeFont.FontProperties> {
+			new LocalizeFont.FontProperties { m_language = LocalizationSystem.Languages.English, m_fontSize = 40 },
+			new LocalizeFont.FontProperties { m_language = LocalizationSystem.Languages.Spanish, m_fontSize = 30, m_lineSpacing = 0.8f, m_yOffset = 4f }
+		};
+		templates.SetActive(false);
+		PopUpManager.Instance.ChangeLanguage();
+		Assert.Equal(("TITLE", 30, 0.8f, 4f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
+
+		LocalizationSystem.switchLanguage(LocalizationSystem.Languages.English);
+		StringTable.switchLang();
+		PopUpManager.Instance.ChangeLanguage();
+		Assert.Equal("OK", StringTable.getString(49));
+		Assert.Equal("English", PlayerPrefs.GetString(LANGUAGE));
+		Assert.Equal(("TITLE", 40, 1f, 4f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
+		Font builtin = (Font)Resources.GetBuiltinResource(typeof(Font), "Arial.ttf");
+		Assert.Same(builtin, FontSystem.getInstance().getFont(GlobalDefination.FontDefination.TOTAL));
+		Assert.Same(builtin, FontSystem.getInstance().getFont(GlobalDefination.FontDefination.DEFAULT));
+	}
+
+	[Theory]
+	[InlineData(null, SystemLanguage.Spanish, "es_ES", "Spanish")]
+	[InlineData(null, SystemLanguage.Portuguese, "pt_BR", "BrazilPortuguese")]
+	[InlineData(null, SystemLanguage.Portuguese, "pt_PT", "Portuguese")]
+	[InlineData(null, SystemLanguage.Dutch, "nl_NL", "English")]
+	[InlineData("Dutch", SystemLanguage.Spanish, "es_ES", "English")]
+	public void LanguageComesFromPrefsElseTheDeviceIsSavedAndFallsBackToEnglish(string saved, SystemLanguage system, string locale, string expected)
+	{
+		GameHost.Fresh();
+		if(saved != null)
+			PlayerPrefs.SetString(LANGUAGE, saved);
+		EngineHost.SystemLanguage = system;
+		AndroidDevice.Locale = locale;
+		LocalizationSystem.init();
+		Assert.Equal(expected, LocalizationSystem.getCurrentLanguage().ToString());
+		Assert.Equal(saved ?? expected, PlayerPrefs.GetString(LANGUAGE));
+		Assert.Same(Resources.Load("Language/" + (expected == "Spanish" ? "Spanish" : "English") + "/stringtable"), LocalizationSystem.getAsset("stringtable"));
+	}
+}
