@@ -1,6 +1,6 @@
-// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and the device behind
-// it: the simulated native class "com.device.NativePlugin" (dialog, local notifications, network
-// state, locale), a plain stand-in.
+// Stand-in for Unity's Android Java bridge (AndroidJavaObject) and the device behind it: the
+// simulated native class "com.device.NativePlugin" (dialog, local notifications, network state,
+// locale), a plain stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		protected readonly string m_className;
+		private readonly string m_className;
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
@@ -25,28 +25,6 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args)
 		{
 			return (T)AndroidDevice.invoke(m_className, methodName, args);
-		}
-	}
-
-	// The simulated class's methods answer both as static and as instance methods.
-	public class AndroidJavaClass : AndroidJavaObject
-	{
-		public AndroidJavaClass(string className) : base(className) { }
-
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Call(methodName, args);
-		}
-
-		public T CallStatic<T>(string methodName, params object[] args)
-		{
-			return Call<T>(methodName, args);
-		}
-
-		// The simulated class has no static fields.
-		public T GetStatic<T>(string fieldName)
-		{
-			throw new Exception("java.lang.NoSuchFieldError: " + m_className + "." + fieldName);
 		}
 	}
 

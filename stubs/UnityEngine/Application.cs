@@ -8,7 +8,6 @@ namespace UnityEngine
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static NetworkReachability internetReachability { get { return EngineHost.Network; } }
         public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
-        public static string persistentDataPath { get { return EngineHost.DataFolder; } }
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";
 

@@ -12,11 +12,7 @@ namespace UnityEngine
 
         public Transform transform { get { return m_gameObject.transform; } }
 
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-
         public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
-
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 
@@ -25,10 +21,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 
         // Called once when AddComponent attaches a new component (not for Instantiate's copies).
         internal virtual void OnAdded() { }

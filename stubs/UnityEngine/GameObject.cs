@@ -14,7 +14,6 @@ namespace UnityEngine
         [NonSerialized] readonly Transform m_transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -110,12 +109,6 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return World.SceneObjects().FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(tag);
-            return found.Length > 0 ? found[0] : null;
         }
     }
 }

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Frame.StopCoroutines(c => c.m_owner == this && c.m_routine == routine); }
 
-        public void StopAllCoroutines() { Frame.StopCoroutines(c => c.m_owner == this); }
-
         public void Invoke(string methodName, float time) { Frame.AddInvoke(this, methodName, time); }
 
         public bool IsInvoking(string methodName) { return Frame.IsInvoking(this, methodName); }

@@ -13,8 +13,6 @@ namespace UnityEngine
 
         [field: NonSerialized] public virtual string name { get; set; }
 
-        public int GetInstanceID() { return m_id; }
-
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -25,8 +23,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-
-        public static implicit operator bool(Object o) { return !IsNull(o); }
 
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_destroyed); }
 
@@ -44,8 +40,6 @@ namespace UnityEngine
             if (!IsNull(obj)) World.DestroyNow(obj);
         }
 
-        public static Object Instantiate(Object original) { return ObjectCopier.Copy(original); }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)ObjectCopier.Copy(original); }
 
         public static void DontDestroyOnLoad(Object target)
@@ -62,8 +56,6 @@ namespace UnityEngine
                         if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         public static Object[] FindObjectsOfType(Type type)
         {

@@ -35,7 +35,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer, m_activeSelf = source.m_activeSelf };
+            var copy = new GameObject(source.name) { tag = source.tag, m_activeSelf = source.m_activeSelf };
             map[source] = copy;
             Transform from = source.transform, to = copy.transform;
             map[from] = to;

@@ -27,8 +27,7 @@ namespace UnityEngine
                         string[] parts = line.Split('\t');
                         if (parts.Length != 3) continue;
                         string key = Unescape(parts[1]), value = Unescape(parts[2]);
-                        s_values[key] = parts[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture)
-                            : parts[0] == "f" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+                        s_values[key] = parts[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : (object)value;
                     }
                 return s_values;
             }
@@ -37,11 +36,9 @@ namespace UnityEngine
         internal static void Reload() { s_values = null; }
 
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
@@ -49,12 +46,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         static void Set(string key, object value)
@@ -68,8 +59,8 @@ namespace UnityEngine
             var text = new StringBuilder();
             foreach (var pair in Values)
             {
-                string type = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string value = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+                string type = pair.Value is int ? "i" : "s";
+                string value = Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
                 text.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
             }
             Directory.CreateDirectory(EngineHost.DataFolder);

@@ -9,7 +9,6 @@ namespace UnityEngine
         public Font font { get; set; }
         public int fontSize { get; set; }
         public float lineSpacing { get; set; } = 1f;
-        public float characterSize { get; set; } = 1f;
         public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
 
         internal override void OnAdded()

@@ -5,7 +5,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get { return (float)Frame.s_time; } }
-        public static float realtimeSinceStartup { get { return (float)Frame.s_unscaledTime; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's WWW (no engine on this machine): a real HTTP request (GET, or POST
-// of a form); a coroutine yielding it waits until it ends.
+// Stand-in for the Unity engine's WWW (no engine on this machine): a real HTTP request (POST of a
+// form); a coroutine yielding it waits until it ends.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -16,17 +16,13 @@ namespace UnityEngine
         byte[] m_bytes = new byte[0];
         string m_error;
 
-        public WWW(string url) : this(url, null) { }
-
         public WWW(string url, WWWForm form)
         {
             m_request = Task.Run(async () =>
             {
                 try
                 {
-                    HttpResponseMessage response = form == null
-                        ? await s_client.GetAsync(url)
-                        : await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields));
+                    HttpResponseMessage response = await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields));
                     m_bytes = await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
@@ -38,8 +34,6 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone { get { return m_done; } }
-
         // Frames here take no real time, so a coroutine yielding the request blocks the frame until
         // the answer is in (it then resumes on the frame after it yielded).
         internal void WaitDone() { m_request.Wait(); }
@@ -47,8 +41,6 @@ namespace UnityEngine
         // Null when the request succeeded (2xx), else what went wrong.
         public string error { get { return m_done ? m_error : null; } }
 
-        public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
-
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
+        public string text { get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
     }
 }

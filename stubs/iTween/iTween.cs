@@ -220,7 +220,7 @@ public class iTween : MonoBehaviour
 
 /// <summary>
 /// The standard ease curves, shared by the iTween and HOTween stand-ins. Takes an ease name of either
-/// library ("easeOutQuad", "EaseOutQuad", "linear", "spring", "punch") and a fraction 0..1.
+/// library ("easeOutQuad", "EaseOutQuad", "linear") and a fraction 0..1.
 /// </summary>
 internal static class EaseCurves
 {
@@ -229,10 +229,6 @@ internal static class EaseCurves
 		string lower = name.ToLowerInvariant();
 		if (lower == "linear")
 			return t;
-		if (lower == "spring")
-			return 1f - MathF.Pow(1f - t, 2.2f) * MathF.Cos(t * MathF.PI * 4.5f);
-		if (lower == "punch")
-			return MathF.Sin(t * MathF.PI * 4f) * (1f - t);
 		bool inOut = lower.StartsWith("easeinout"), isIn = !inOut && lower.StartsWith("easein");
 		string family = lower.Substring(inOut ? 9 : isIn ? 6 : 7);
 		if (isIn)
@@ -248,25 +244,12 @@ internal static class EaseCurves
 		{
 			case "quad": return t * t;
 			case "cubic": return t * t * t;
-			case "quart": return t * t * t * t;
-			case "quint": return t * t * t * t * t;
 			case "sine": return 1f - MathF.Cos(t * MathF.PI / 2f);
 			case "expo": return t <= 0f ? 0f : MathF.Pow(2f, 10f * (t - 1f));
 			case "circ": return 1f - MathF.Sqrt(1f - t * t);
 			case "back": return t * t * (2.70158f * t - 1.70158f);
 			case "elastic": return t <= 0f || t >= 1f ? t : -MathF.Pow(2f, 10f * (t - 1f)) * MathF.Sin((t - 1.075f) * 2f * MathF.PI / 0.3f);
-			case "bounce": return 1f - OutBounce(1f - t);
 			default: throw new ArgumentException("unknown ease " + family);
 		}
-	}
-
-	static float OutBounce(float t)
-	{
-		if (t < 1f / 2.75f)
-			return 7.5625f * t * t;
-		if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-		if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-		t -= 2.625f / 2.75f;
-		return 7.5625f * t * t + 0.984375f;
 	}
 }
