@@ -10,6 +10,5 @@ namespace UnityEngine
         public TextAsset(string text) { m_text = text ?? ""; }
 
         public string text { get { return m_text; } }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(m_text); } }
     }
 }

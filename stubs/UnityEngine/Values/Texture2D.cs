@@ -35,10 +35,7 @@ namespace UnityEngine
             if (!HasAlpha) color.a = 1f;
             m_pixels[y * width + x] = color;
         }
-
-        public Color[] GetPixels() { return GetPixels(0); }
         public Color[] GetPixels(int miplevel) { return (Color[])m_pixels.Clone(); }
-        public void SetPixels(Color[] colors) { SetPixels(colors, 0); }
         public void SetPixels(Color[] colors, int miplevel)
         {
             if (colors.Length != m_pixels.Length)
