@@ -216,7 +216,6 @@ public class PopUpShop : PopUpBase
 	//after any purchase; the store may answer after the shop was closed
 	protected void onShopItemBought(ShopEntry _item)
 	{
-		GAAgent.Instance.sendEvent("Shop", _item.m_shopId.ToString(), m_openPlace.ToString(), 1L);
 		PlayerSystem.getInstance().saveAfterShop();
 		AudioManager.Instance.PlaySoundEffect(Audio.ITEMS_PURCHASED);
 

@@ -46,6 +46,7 @@ public class FairyAndShareTests
 		saved.load();
 		Assert.Equal(before + (watch ? amount : 0), saved.getItemAmount(item));
 		Assert.InRange(long.Parse(PlayerPrefs.GetString("hFairy")), earliest, DateTime.UtcNow.Ticks + COOLDOWN);
+		Assert.Contains("event: Golden_Alien | " + (watch ? "Yes" : "No") + " | " + (gold ? "GOLD_" : "FPTicket_") + amount + " | 1", GAAgent.Instance.m_analytics.m_hits.Select(h => h.ToString()));
 	}
 
 	[Theory]

@@ -156,7 +156,6 @@ public class PurchaseTests
 				return;
 			}
 			Assert.Contains("screen: MainMenu", hits);
-			Assert.Contains("event: Shop | GOLD_1 | MAIN_MENU | 1", hits);
 			string order = hits.Single(h => h.StartsWith("transaction: ")).Split(' ')[1];
 			Assert.StartsWith("GPA.", order);
 			Assert.Contains("transaction: " + order + " | GooglePlay | 0.99 | 0 | 0 | USD", hits);
