@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine's Color32 (no engine on this machine).
+using System;
+
 namespace UnityEngine
 {
     public struct Color32
@@ -19,6 +21,7 @@ namespace UnityEngine
             return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         }
 
-        private static byte ToByte(float f) { return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f); }
+        // Clamped to 0..1, then rounded (halves to even) as Unity does.
+        private static byte ToByte(float f) { return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f); }
     }
 }

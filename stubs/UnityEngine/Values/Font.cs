@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class Font : Object
     {
-        public Material material { get; set; }
+        public Material material { get; }
 
         public Font(string name)
         {

@@ -5,8 +5,8 @@ namespace UnityEngine
     {
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
-        public Vector2 mainTextureOffset { get; set; } = Vector2.zero;
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Vector2 mainTextureOffset { get; set; } = new Vector2(0f, 0f);
+        public Vector2 mainTextureScale { get; set; } = new Vector2(1f, 1f);
 
         public Material() { }
 

@@ -11,13 +11,13 @@ namespace UnityEngine
         public Vector3[] vertices
         {
             get { return (Vector3[])m_vertices.Clone(); }
-            set { m_vertices = (Vector3[])value.Clone(); RecalculateBounds(); }
+            set { m_vertices = (Vector3[])value.Clone(); UpdateBounds(); }
         }
         public Vector2[] uv { get { return (Vector2[])m_uv.Clone(); } set { m_uv = (Vector2[])value.Clone(); } }
         public int[] triangles { get { return (int[])m_triangles.Clone(); } set { m_triangles = (int[])value.Clone(); } }
-        public Bounds bounds { get; set; }
+        public Bounds bounds { get; private set; }
 
-        public void RecalculateBounds()
+        private void UpdateBounds()
         {
             if (m_vertices.Length == 0) { bounds = new Bounds(); return; }
             Bounds b = new Bounds(m_vertices[0], Vector3.zero);

@@ -3,9 +3,9 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random s_random = new System.Random();
+        private static readonly System.Random s_random = new System.Random();
 
-        // Integers: min inclusive, max exclusive (min when the range is empty).
+        // min inclusive, max exclusive (min when the range is empty).
         public static int Range(int min, int max) { return max > min ? s_random.Next(min, max) : min; }
     }
 }

@@ -3,13 +3,11 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        private Vector3 m_direction;
+        internal readonly Vector3 origin;
+        internal readonly Vector3 direction;
 
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_direction = direction.normalized; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 
-        public Vector3 origin { get; set; }
-        public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-
-        public Vector3 GetPoint(float distance) { return origin + m_direction * distance; }
+        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 }

@@ -3,33 +3,20 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }        // in pixels from the rect's lower left, as in Unity
-        public float pixelsPerUnit { get; private set; }
+        private Bounds m_bounds;
 
         // Local bounds: size = rect size / pixelsPerUnit, centred so that the pivot sits at the origin.
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-                Vector3 centre = new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit,
-                    (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f);
-                return new Bounds(centre, size);
-            }
-        }
+        public Bounds bounds { get { return m_bounds; } }
 
-        // pivot is normalized (0..1) here, as in Unity. The default of 1 pixel per unit (Unity: 100)
+        // pivot is normalized (0..1), as in Unity. The default of 1 pixel per unit (Unity: 100)
         // matches the game's world, which is measured in screen pixels.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 1f)
         {
             Sprite sprite = new Sprite();
             sprite.name = texture != null ? texture.name : "";
-            sprite.texture = texture;
-            sprite.rect = rect;
-            sprite.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            sprite.pixelsPerUnit = pixelsPerUnit;
+            Vector3 size = new Vector3(rect.width, rect.height, 0f) / pixelsPerUnit;
+            Vector3 centre = new Vector3((0.5f - pivot.x) * rect.width, (0.5f - pivot.y) * rect.height, 0f) / pixelsPerUnit;
+            sprite.m_bounds = new Bounds(centre, size);
             return sprite;
         }
     }

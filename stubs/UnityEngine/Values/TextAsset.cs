@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's TextAsset (no engine on this machine).
-using System.Text;
-
 namespace UnityEngine
 {
     public class TextAsset : Object

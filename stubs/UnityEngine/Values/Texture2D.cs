@@ -24,9 +24,10 @@ namespace UnityEngine
 
         private bool HasAlpha { get { return format != TextureFormat.RGB24; } }
 
-        public Color GetPixel(int x, int y)
+        // Clamped to the edges.
+        private Color Pixel(int x, int y)
         {
-            return m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+            return m_pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -35,6 +36,7 @@ namespace UnityEngine
             if (!HasAlpha) color.a = 1f;
             m_pixels[y * width + x] = color;
         }
+
         public Color[] GetPixels(int miplevel) { return (Color[])m_pixels.Clone(); }
         public void SetPixels(Color[] colors, int miplevel)
         {
@@ -47,10 +49,10 @@ namespace UnityEngine
         public Color GetPixelBilinear(float u, float v)
         {
             float fx = u * width - 0.5f, fy = v * height - 0.5f;
-            int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
+            int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
             float tx = fx - x0, ty = fy - y0;
-            Color bottom = Color.LerpUnclamped(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color top = Color.LerpUnclamped(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
+            Color bottom = Color.LerpUnclamped(Pixel(x0, y0), Pixel(x0 + 1, y0), tx);
+            Color top = Color.LerpUnclamped(Pixel(x0, y0 + 1), Pixel(x0 + 1, y0 + 1), tx);
             return Color.LerpUnclamped(bottom, top, ty);
         }
 
