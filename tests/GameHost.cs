@@ -33,6 +33,12 @@ public static class GameHost
 	public static void StartToMainMenu(string dataFolder = null)
 	{
 		Fresh(dataFolder);
+		RunStartToMainMenu();
+	}
+
+	// scene 0 loaded and run until the main menu is up and settled
+	public static void RunStartToMainMenu()
+	{
 		EngineHost.LoadFirstScene();
 		if(!EngineHost.RunUntil(() => Application.loadedLevel == (int)GlobalDefination.Scene.MAIN_MENU && !GameSystem.isChangingScene, 60f))
 			throw new Exception("the start did not reach the main menu: level " + Application.loadedLevel + " changing " + GameSystem.isChangingScene);

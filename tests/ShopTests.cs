@@ -18,9 +18,7 @@ public class ShopTests
 		PlayerSaveSystem.getInstance().Save();
 		GameHost.Fresh(EngineHost.DataFolder);
 		EngineHost.Platform = platform;
-		EngineHost.LoadFirstScene();
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)GlobalDefination.Scene.MAIN_MENU && !GameSystem.isChangingScene, 60f));
-		EngineHost.RunFor(1.5f);
+		GameHost.RunStartToMainMenu();
 	}
 
 	internal static void openStore()

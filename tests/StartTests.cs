@@ -48,9 +48,8 @@ public class StartTests
 		GameHost.Fresh(folder);
 		EngineHost.Platform = platform;
 		EngineHost.Network = network;
-		EngineHost.LoadFirstScene();
+		GameHost.RunStartToMainMenu();
 
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)GlobalDefination.Scene.MAIN_MENU && !GameSystem.isChangingScene, 60f));
 		Assert.False(PlayerSaveSystem.getInstance().m_isLoggin);
 		Assert.Equal(gold, PlayerSystem.getInstance().getInventory().getItemAmount(ItemID.GOLD));
 	}
