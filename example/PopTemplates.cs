@@ -1,13 +1,14 @@
 using UnityEngine;
 using A = GlobalDefination.ControllerAction;
 
-// The pop templates under PopUpManager: one per PopType, named after it, as the splash scene holds them.
+// The pop templates under PopUpManager: one per PopType, named after it, hidden, as the splash scene holds them.
 public static class PopTemplates
 {
 	static GameObject Root<T>(GlobalDefination.PopType type, Transform parent) where T : PopUpBase
 	{
 		GameObject root = SceneBuilder.MakeQuad(type.ToString(), parent, new Vector3(0f, 0f, -20f), 300f, 400f, false);
 		root.AddComponent<T>();
+		root.SetActive(false);
 		return root;
 	}
 
@@ -40,9 +41,16 @@ public static class PopTemplates
 		Btn("FairyNo", pf.m_watchButtons.transform, new Vector3(60f, 0f, 0f), A.onConfirmNo, fairy);
 		pf.m_claimButton = Btn("FairyClaim", fairy.transform, new Vector3(0f, -120f, -1f), A.onFairyClaim, fairy).gameObject;
 
-		// plain pops
-		GameObject gplay = Root<PopUpBase>(GlobalDefination.PopType.POP_GPLAY_SETTING, parent);
+		// Play Games settings
+		GameObject gplay = Root<PopUpGPlaySetting>(GlobalDefination.PopType.POP_GPLAY_SETTING, parent);
+		PopUpGPlaySetting pg = gplay.GetComponent<PopUpGPlaySetting>();
+		pg.m_signInButton = Btn("GPlaySignIn", gplay.transform, new Vector3(0f, 80f, -1f), A.onGPlaySignInClick, gplay).gameObject;
+		pg.m_signOutButton = Btn("GPlaySignOut", gplay.transform, new Vector3(0f, 80f, -1f), A.onGPlaySignOutClick, gplay).gameObject;
+		Btn("GPlayLeaderboard", gplay.transform, new Vector3(0f, 0f, -1f), A.onGPlayLeaderboardClick, gplay);
+		Btn("GPlayAchievements", gplay.transform, new Vector3(0f, -80f, -1f), A.onGPlayAchievementsClick, gplay);
 		Btn("GPlayClose", gplay.transform, new Vector3(130f, 180f, -1f), A.onClosePopClick, gplay);
+
+		// plain pop
 		GameObject option = Root<PopUpBase>(GlobalDefination.PopType.POP_OPTION, parent);
 		Btn("OptionClose", option.transform, new Vector3(130f, 180f, -1f), A.onClosePopClick, option);
 

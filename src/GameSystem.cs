@@ -629,6 +629,7 @@ public class GameSystem : MonoBehaviour
 	{
 		if(m_instance.checkInternetConnection())
 		{
+			m_instance.m_showMoreGames = true;
 			PopUpManager.Instance.startMaskFadeInScreen(m_instance.onCBMaskIn, 1f, 0.5f, StringTable.getString(89).ToUpper());
 			PopUpManager.Instance.m_loadingText.enabled = true;
 			m_instance.m_inputManager.setInputEnable(false);
@@ -638,8 +639,6 @@ public class GameSystem : MonoBehaviour
 
 	private void onCBMaskIn()
 	{
-		m_showMoreGames = true;
-
 		CBAgent.Instance.playMoreApps(true);
 
 		Chartboost.didDismissMoreApps += onDismissMoreApp;

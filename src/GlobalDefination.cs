@@ -68,7 +68,11 @@ public class GlobalDefination
 		onShopTabItem,
 		onShopTabGold,
 		onShopTabSpark,
-		onShopRestoreClick
+		onShopRestoreClick,
+		onGPlaySignInClick,
+		onGPlaySignOutClick,
+		onGPlayLeaderboardClick,
+		onGPlayAchievementsClick
 	}
 
 	public enum AchievementType

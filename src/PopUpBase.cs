@@ -11,10 +11,9 @@ public class PopUpBase : MonoBehaviour
 
 	protected bool m_isClosed = false;
 
-	//prepare the pop; it stays hidden until openThePop
+	//prepare the pop; it stays hidden, as its template is, until openThePop (or stackPop) shows it
 	public virtual void readyThePop()
 	{
-		gameObject.SetActive(false);
 	}
 
 	public virtual void openThePop()

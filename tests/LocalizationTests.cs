@@ -45,7 +45,6 @@ public class LocalizationTests
 
 	[Theory]
 	[InlineData(null, SystemLanguage.Spanish, "es_ES", "Spanish")]
-	[InlineData(null, SystemLanguage.Portuguese, "pt_BR", "BrazilPortuguese")]
 	[InlineData(null, SystemLanguage.Portuguese, "pt_PT", "Portuguese")]
 	[InlineData(null, SystemLanguage.Dutch, "nl_NL", "English")]
 	[InlineData("Dutch", SystemLanguage.Spanish, "es_ES", "English")]
@@ -59,6 +58,19 @@ public class LocalizationTests
 		LocalizationSystem.init();
 		Assert.Equal(expected, LocalizationSystem.getCurrentLanguage().ToString());
 		Assert.Equal(saved ?? expected, PlayerPrefs.GetString(LANGUAGE));
-		Assert.Same(Resources.Load("Language/" + (expected == "Spanish" ? "Spanish" : "English") + "/stringtable"), LocalizationSystem.getAsset("stringtable"));
+		Assert.Same(Resources.Load("Language/" + expected + "/stringtable"), LocalizationSystem.getAsset("stringtable"));
+	}
+
+	[Theory]
+	[InlineData(SystemLanguage.French, "fr_FR", "French", "Chargement d'autres jeux")]
+	[InlineData(SystemLanguage.Portuguese, "pt_BR", "BrazilPortuguese", "Carregando mais jogos")]
+	public void AFirstStartOnAPhoneInAnotherLanguageReachesTheMainMenuInIt(SystemLanguage system, string locale, string expected, string caption)
+	{
+		GameHost.Fresh();
+		EngineHost.SystemLanguage = system;
+		AndroidDevice.Locale = locale;
+		GameHost.RunStartToMainMenu();
+		Assert.Equal(expected, PlayerPrefs.GetString(LANGUAGE));
+		Assert.Equal(caption, StringTable.getString(89));
 	}
 }

@@ -38,6 +38,8 @@ public class ServicesTests
 		Assert.Equal(StringTable.getString(89).ToUpper(), typeof(MaskLoadingText).GetField("m_shownMessage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PopUpManager.Instance.m_loadingText));
 		Assert.False(inputOn());
 		EngineHost.RunFor(1f);
+		Assert.True(PopUpManager.Instance.m_loadingText.gameObject.activeInHierarchy);
+		Assert.StartsWith(StringTable.getString(89).ToUpper(), PopUpManager.Instance.m_loadingText.m_text.text);
 		Assert.Equal(1, pages);
 		Assert.False(inputOn());
 		Assert.True(EngineHost.RunUntil(inputOn, 8f));
@@ -130,6 +132,34 @@ public class ServicesTests
 		Assert.False(PlayerPrefs.HasKey(ATTEMPTS));
 		agent.loadCloudData(0);
 		Assert.Equal("", agent.getAccountName());
+	}
+
+	[Fact]
+	public void ThePlayGamesPopSignsInAfterTheAttemptsAreUsedUpSoTheNextSaveReachesTheCloudSlot()
+	{
+		string folder = Directory.CreateTempSubdirectory("game-test-").FullName;
+		GameHost.Fresh(folder);
+		PlayerPrefs.SetInt(ATTEMPTS, 3);
+		PlayerPrefs.Save();
+		GameHost.StartToMainMenu(folder);
+		Assert.False(PlayerSaveSystem.getInstance().m_isLoggin);
+
+		GameHost.Tap("GPlayButton");
+		GameHost.Tap("GPlaySignIn");
+		EngineHost.RunFor(1f);
+		Assert.True(PlayerSaveSystem.getInstance().m_isLoggin);
+		PlayerSystem.getInstance().getInventory().addItemAmount(ItemID.GOLD, 77);
+		PlayerSaveSystem.getInstance().Save();
+		EngineHost.RunFor(1f);
+		string cloud = null;
+		GameAgent.Instance.m_onCloudReturn += (ok, key, data) => cloud = data;
+		GameAgent.Instance.loadCloudData(0);
+		EngineHost.RunFor(1f);
+		Assert.Contains(PlayerInventory.PREFS_KEY + "=" + PlayerPrefs.GetString(PlayerInventory.PREFS_KEY), cloud);
+
+		GameHost.Tap("GPlaySignOut");
+		Assert.False(PlayerSaveSystem.getInstance().m_isLoggin);
+		Assert.NotNull(GameObject.Find("GPlaySignIn"));
 	}
 
 	[Fact]

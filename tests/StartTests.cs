@@ -29,6 +29,7 @@ public class StartTests
 		string folder = firstStartSaving(out gold);
 		foreach(string key in PlayerSystem.PREFS_KEYS)
 			PlayerPrefs.DeleteKey(key);
+		PlayerPrefs.DeleteKey("HiveSaveCount");
 		PlayerPrefs.Save();
 
 		GameHost.StartToMainMenu(folder);
@@ -40,7 +41,7 @@ public class StartTests
 	[Theory]
 	[InlineData(RuntimePlatform.Android, NetworkReachability.NotReachable)]
 	[InlineData(RuntimePlatform.WindowsPlayer, NetworkReachability.ReachableViaLocalAreaNetwork)]
-	public void WithoutSignInTheStartLoadsThePrefsAndReachesTheMainMenu(RuntimePlatform platform, NetworkReachability network)
+	public void WithoutSignInTheStartLoadsThePrefsAndTheNextSignedInStartKeepsWhatItSaved(RuntimePlatform platform, NetworkReachability network)
 	{
 		int gold;
 		string folder = firstStartSaving(out gold);
@@ -52,6 +53,12 @@ public class StartTests
 
 		Assert.False(PlayerSaveSystem.getInstance().m_isLoggin);
 		Assert.Equal(gold, PlayerSystem.getInstance().getInventory().getItemAmount(ItemID.GOLD));
+		PlayerSystem.getInstance().getInventory().addItemAmount(ItemID.GOLD, 100);
+		PlayerSaveSystem.getInstance().Save();
+
+		GameHost.StartToMainMenu(folder);
+		Assert.True(PlayerSaveSystem.getInstance().m_dataQuery);
+		Assert.Equal(gold + 100, PlayerSystem.getInstance().getInventory().getItemAmount(ItemID.GOLD));
 	}
 
 	static string firstStartSaving(out int gold)

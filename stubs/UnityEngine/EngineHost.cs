@@ -2,6 +2,7 @@
 // outside the scripts - register scenes and prefabs, run frames, press the pointer and keys, and
 // set the device. Used only by the example host and the tests; Unity has no such class.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -19,8 +20,24 @@ namespace UnityEngine
 
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
         public static NetworkReachability Network { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
+        static readonly Dictionary<string, SystemLanguage> s_localeLanguages = new Dictionary<string, SystemLanguage> {
+            { "es", SystemLanguage.Spanish }, { "fr", SystemLanguage.French }, { "pt", SystemLanguage.Portuguese },
+            { "ja", SystemLanguage.Japanese }, { "ko", SystemLanguage.Korean }, { "de", SystemLanguage.German },
+            { "it", SystemLanguage.Italian }, { "ru", SystemLanguage.Russian },
+            { "zh_CN", SystemLanguage.ChineseSimplified }, { "zh_TW", SystemLanguage.ChineseTraditional }
+        };
+
+        // The phone's language: DEVICE_LOCALE's language part (zh_CN and zh_TW name the two
+        // Chinese); English for any other.
+        public static SystemLanguage SystemLanguage { get; set; } = LocaleLanguage();
         public static bool QuitRequested { get; internal set; }
+
+        static SystemLanguage LocaleLanguage()
+        {
+            string locale = Environment.GetEnvironmentVariable("DEVICE_LOCALE") ?? "en_US";
+            SystemLanguage language;
+            return s_localeLanguages.TryGetValue(locale, out language) || s_localeLanguages.TryGetValue(locale.Split('_')[0], out language) ? language : SystemLanguage.English;
+        }
 
         public static void SetScreenSize(int width, int height)
         {
@@ -93,7 +110,7 @@ namespace UnityEngine
             AudioListener.pause = false;
             Platform = RuntimePlatform.Android;
             Network = NetworkReachability.ReachableViaLocalAreaNetwork;
-            SystemLanguage = SystemLanguage.English;
+            SystemLanguage = LocaleLanguage();
             SetScreenSize(1080, 1920);
             QuitRequested = false;
         }
