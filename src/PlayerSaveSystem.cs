@@ -95,13 +95,14 @@ public class PlayerSaveSystem
 	public void Save()
 	{
 		PlayerSystem.getInstance().saveToPrefs();
-		PlayerPrefs.SetInt(SAVE_COUNT_KEY, PlayerPrefs.GetInt(SAVE_COUNT_KEY, 0) + 1);
+		int saveCount = PlayerPrefs.GetInt(SAVE_COUNT_KEY, 0) + 1;
+		PlayerPrefs.SetInt(SAVE_COUNT_KEY, saveCount);
 		PlayerPrefs.Save();
 
 		if(m_isLoggin)
 		{
 			List<string> lines = new List<string>();
-			lines.Add(SAVE_COUNT_KEY + "=" + PlayerPrefs.GetInt(SAVE_COUNT_KEY, 0));
+			lines.Add(SAVE_COUNT_KEY + "=" + saveCount);
 			foreach(string key in PlayerSystem.PREFS_KEYS)
 				lines.Add(key + "=" + PlayerPrefs.GetString(key, string.Empty));
 			GameAgent.Instance.saveCloudData(CLOUD_SLOT, string.Join("\n", lines.ToArray()));
