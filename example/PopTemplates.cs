@@ -1,14 +1,13 @@
 using UnityEngine;
 using A = GlobalDefination.ControllerAction;
 
-// The pop templates under PopUpManager: one per PopType, named after it, hidden, as the splash scene holds them.
+// The pop templates under PopUpManager: one per PopType, named after it, as the splash scene holds them.
 public static class PopTemplates
 {
 	static GameObject Root<T>(GlobalDefination.PopType type, Transform parent) where T : PopUpBase
 	{
 		GameObject root = SceneBuilder.MakeQuad(type.ToString(), parent, new Vector3(0f, 0f, -20f), 300f, 400f, false);
 		root.AddComponent<T>();
-		root.SetActive(false);
 		return root;
 	}
 

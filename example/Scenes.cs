@@ -57,7 +57,7 @@ public static class Scenes
 		return root;
 	}
 
-	static void BuildSplash()
+	public static void BuildSplash()
 	{
 		SceneBuilder.MakeCamera();
 

@@ -11,9 +11,10 @@ public class PopUpBase : MonoBehaviour
 
 	protected bool m_isClosed = false;
 
-	//prepare the pop; it stays hidden, as its template is, until openThePop (or stackPop) shows it
+	//prepare the pop; it stays hidden until openThePop
 	public virtual void readyThePop()
 	{
+		gameObject.SetActive(false);
 	}
 
 	public virtual void openThePop()

@@ -14,6 +14,11 @@ public class PopUpMaxAlien : PopUpBase
 	protected GlobalDefination.onVoidFunction m_closeCallback = null;
 	protected bool m_appeared = false;
 
+	//stackPop shows the pop before this, so it is kept as it is
+	public override void readyThePop()
+	{
+	}
+
 	/// <summary>
 	/// _skipAppearing shows the alien as it is (the appearing callback still runs on the next
 	/// frame); _showMessage shows the new-alien text.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,34 +9,32 @@ public class LocalizationTests
 	[Fact]
 	public void SavedLanguageGivesItsStringsAndFontSizesAndASwitchReappliesThem()
 	{
-		string folder = Directory.CreateTempSubdirectory("game-test-").FullName;
-		GameHost.Fresh(folder);
+		GameHost.Fresh();
 		PlayerPrefs.SetString(LANGUAGE, "Spanish");
-		PlayerPrefs.Save();
-		GameHost.StartToMainMenu(folder);
+		// a LocalizeFont on a pop template's text, as the splash scene holds it
+		EngineHost.RegisterScene((int)GlobalDefination.Scene.SPLASH, "Splash", () => {
+			Scenes.BuildSplash();
+			LocalizeFont localize = GameObject.Find("InfoMessage").AddComponent<LocalizeFont>();
+			localize.m_defination = GlobalDefination.FontDefination.TITLE;
+			localize.m_fontProperties = new List<LocalizeFont.FontProperties> {
+				new LocalizeFont.FontProperties { m_language = LocalizationSystem.Languages.English, m_fontSize = 40 },
+				new LocalizeFont.FontProperties { m_language = LocalizationSystem.Languages.Spanish, m_fontSize = 30, m_lineSpacing = 0.8f, m_yOffset = 4f }
+			};
+		});
+		GameHost.RunStartToMainMenu();
 		Assert.Equal(LocalizationSystem.Languages.Spanish, LocalizationSystem.getCurrentLanguage());
 		Assert.Equal("Aceptar", StringTable.getString(49));
-
-		GameObject templates = PopUpManager.Instance.m_popInstancesParent;
-		templates.SetActive(true);
-		TextMesh text = new GameObject("Caption").AddComponent<TextMesh>();
-		text.transform.parent = templates.transform;
-		LocalizeFont localize = text.gameObject.AddComponent<LocalizeFont>();
-		localize.m_defination = GlobalDefination.FontDefination.TITLE;
-		localize.m_fontProperties = new List<LocalizeFont.FontProperties> {
-			new LocalizeFont.FontProperties { m_language = LocalizationSystem.Languages.English, m_fontSize = 40 },
-			new LocalizeFont.FontProperties { m_language = LocalizationSystem.Languages.Spanish, m_fontSize = 30, m_lineSpacing = 0.8f, m_yOffset = 4f }
-		};
-		templates.SetActive(false);
-		PopUpManager.Instance.ChangeLanguage();
-		Assert.Equal(("TITLE", 30, 0.8f, 4f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
+		TextMesh text = ((PopUpConfirmation)PopUpManager.Instance.openPop(GlobalDefination.PopType.POP_INFORMATION)).m_messageText;
+		Assert.Equal(("TITLE", 30, 0.8f, 54f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
+		PopUpManager.Instance.terminateAllPop();
 
 		LocalizationSystem.switchLanguage(LocalizationSystem.Languages.English);
 		StringTable.switchLang();
 		PopUpManager.Instance.ChangeLanguage();
 		Assert.Equal("OK", StringTable.getString(49));
 		Assert.Equal("English", PlayerPrefs.GetString(LANGUAGE));
-		Assert.Equal(("TITLE", 40, 1f, 4f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
+		text = ((PopUpConfirmation)PopUpManager.Instance.openPop(GlobalDefination.PopType.POP_INFORMATION)).m_messageText;
+		Assert.Equal(("TITLE", 40, 1f, 54f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
 		Font builtin = (Font)Resources.GetBuiltinResource(typeof(Font), "Arial.ttf");
 		Assert.Same(builtin, FontSystem.getInstance().getFont(GlobalDefination.FontDefination.TOTAL));
 		Assert.Same(builtin, FontSystem.getInstance().getFont(GlobalDefination.FontDefination.DEFAULT));

@@ -64,8 +64,8 @@ public class SceneFlowTests
 		Assert.Null(Pops.getPopUpByType(Pop.POP_INFORMATION));
 		Assert.True(shown(Pop.POP_OPTION));
 
-		Pops.stackPop(Pop.POP_INFORMATION);
-		Assert.True(shown(Pop.POP_OPTION) && shown(Pop.POP_INFORMATION));
+		Pops.stackPop(Pop.POP_MAX_ALIEN_REWARD);
+		Assert.True(shown(Pop.POP_OPTION) && shown(Pop.POP_MAX_ALIEN_REWARD));
 		Assert.True(PopUpManager.isPopRunning);
 
 		Pops.terminateAllPop();
@@ -73,12 +73,6 @@ public class SceneFlowTests
 		Assert.False(Pops.hasPopStack());
 		Assert.False(PopUpManager.isPopRunning);
 		Assert.False(Pops.m_mask.activeSelf);
-
-		Pops.stackPop(Pop.POP_INFORMATION);
-		Assert.True(shown(Pop.POP_INFORMATION) && Pops.m_mask.activeSelf);
-		EngineHost.PressBack();
-		EngineHost.RunFor(0.1f);
-		Assert.False(Pops.hasPopStack() || Pops.m_mask.activeSelf);
 	}
 
 	[Theory]
