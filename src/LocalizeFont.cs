@@ -12,6 +12,7 @@ public class LocalizeFont : MonoBehaviour {
 	
     TextMesh m_textMesh;
     Transform m_transform;
+    Vector3 m_position;
     FontSettings.FontDict fontSettings;
 
     [System.Serializable]
@@ -29,6 +30,7 @@ public class LocalizeFont : MonoBehaviour {
 	private void Awake()
 	{
 		m_textMesh=this.GetComponent<TextMesh>();
+		m_position=this.gameObject.transform.localPosition;
 	}
 	
 	private void Start () 
@@ -64,9 +66,8 @@ public class LocalizeFont : MonoBehaviour {
 	   {
 		   m_textMesh.fontSize=prop.m_fontSize;
 		   m_textMesh.lineSpacing=prop.m_lineSpacing;
-		   // The offset is added, not assigned, so each call moves the text again; two language
-		   // changes in a row shift it twice.
-		   this.gameObject.transform.localPosition+=Vector3.up*prop.m_yOffset;
+		   // The offset is taken from the position the text had at Awake, so changes do not add up.
+		   this.gameObject.transform.localPosition=m_position+Vector3.up*prop.m_yOffset;
 	   }
        
 	}

@@ -34,7 +34,7 @@ public class LocalizationTests
 		Assert.Equal("OK", StringTable.getString(49));
 		Assert.Equal("English", PlayerPrefs.GetString(LANGUAGE));
 		text = ((PopUpConfirmation)PopUpManager.Instance.openPop(GlobalDefination.PopType.POP_INFORMATION)).m_messageText;
-		Assert.Equal(("TITLE", 40, 1f, 54f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
+		Assert.Equal(("TITLE", 40, 1f, 50f), (text.font.name, text.fontSize, text.lineSpacing, text.transform.localPosition.y));
 		Font builtin = (Font)Resources.GetBuiltinResource(typeof(Font), "Arial.ttf");
 		Assert.Same(builtin, FontSystem.getInstance().getFont(GlobalDefination.FontDefination.TOTAL));
 		Assert.Same(builtin, FontSystem.getInstance().getFont(GlobalDefination.FontDefination.DEFAULT));
