@@ -49,7 +49,7 @@ public class ButtonAlienCollection : ButtonBasic {
         if (messagee != null && message != GlobalDefination.ControllerAction.NONE)
         {
             messagee.SendMessage(message.ToString(), m_index);
-            MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.BUTTON);
+            MonoSingleton<AudioManager>.Instance.PlaySoundEffect(m_clickId);
         }
     }
 }

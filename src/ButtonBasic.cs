@@ -8,7 +8,7 @@ public class ButtonBasic : BasicSpriteSetup {
     public GlobalDefination.ControllerAction message;
 
     /// <summary>
-    /// Once set, mouse exit no longer restores full colour.
+    /// While set, mouse exit no longer restores full colour.
     /// </summary>
     protected bool m_isDisabled;
     protected bool m_noMouseOver;
@@ -72,6 +72,7 @@ public class ButtonBasic : BasicSpriteSetup {
 
     public virtual void setButtonEnabled()
     {
+        m_isDisabled = false;
         setAvailable(true);
 
         m_renderer.material.color = new Color(1f, 1f, 1f, 1f);
@@ -92,6 +93,7 @@ public class ButtonBasic : BasicSpriteSetup {
 
         if (_enable)
         {
+            m_isDisabled = false;
             m_renderer.material.color = new Color(1f, 1f, 1f, 1f);
         }
         else

@@ -30,12 +30,13 @@ public class ComboEffects : MonoBehaviour
 	public void setComboCount(int _comboCount)
 	{
 		reset();
+		_comboCount = Mathf.Min(_comboCount, 99);
 		
 		int _com1 = _comboCount/10;
 		int _com2 = _comboCount%10;
 		
-		// Only two digits are shown. Counts of 100 or more index past ten digit sprites, and
-		// negative counts give a negative index.
+		// Only two digits are shown, so counts of 100 or more show 99. Negative counts give a
+		// negative index.
 		m_text2.setSprite(m_numbers[_com2]);
 		
 		if(_com1 > 0)

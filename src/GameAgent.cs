@@ -20,6 +20,7 @@ public class GameAgent : MonoBehaviour {
 	protected bool m_checkAccount;
 	
 	protected bool m_savingFile;
+	protected float m_playedTimeSaved;
 	private StateLoadedListener m_stateListener;
 
 	protected int m_maxAttemptCount;
@@ -139,7 +140,8 @@ public class GameAgent : MonoBehaviour {
 		m_leaderboardId = string.Empty;
 			
 		// Sign-in attempts are counted in PlayerPrefs across launches; once the count reaches
-		// m_maxAttemptCount, unforced connects stop until logout or a forced connect resets it.
+		// m_maxAttemptCount, unforced connects stop until a sign-in succeeds, logout or a forced
+		// connect resets it.
 		int attempt = PlayerPrefs.GetInt(SIGN_IN_ATTEMPT, 0);
 		if(_force){
 			attempt = 0;
@@ -160,6 +162,7 @@ public class GameAgent : MonoBehaviour {
 		Social.localUser.Authenticate((bool success) => {
 			if(success){
 				Debug.Log("Social.localUser.Authenticate SUCCESS");
+				PlayerPrefs.SetInt(SIGN_IN_ATTEMPT, 0);
 					
 				if(m_checkAccount){
 						
@@ -328,13 +331,13 @@ public class GameAgent : MonoBehaviour {
 			Debug.Log("saveCloudData Key: " + _key +", data: " + _data);
 		}
 		this.tempData = GetBytes(_data);
-		// Reuses the file opened by the last load; otherwise opens the slot named by the key first
-		// and writes in OnResultOpenSaveFileForSaved.
-		if(m_saveGameFile != null && m_saveGameFile.IsOpen){
+		// Reuses the file opened by the last load when it is the key's slot; otherwise opens the
+		// slot named by the key first and writes in OnResultOpenSaveFileForSaved.
+		if(m_saveGameFile != null && m_saveGameFile.IsOpen && m_saveGameFile.Filename == _key.ToString()){
 
-			// Played time grows by seconds since app start each save, e.g. 100 s stored plus
-			// Time.time 30 gives 130 s.
-			TimeSpan ts = m_saveGameFile.TotalTimePlayed.Add(TimeSpan.FromSeconds(Time.time));
+			// Played time grows by the seconds since the last save, e.g. 100 s stored plus 30 s
+			// gives 130 s.
+			TimeSpan ts = m_saveGameFile.TotalTimePlayed.Add(TimeSpan.FromSeconds(Time.time - m_playedTimeSaved));
 			SaveGame( m_saveGameFile, this.tempData, ts);
 			this.tempData = null;
 		}
@@ -385,15 +388,14 @@ public class GameAgent : MonoBehaviour {
 		if(m_stateListener == null){
 			m_stateListener = new StateLoadedListener();
 		}
-		// Subscribes per call and onLoadedDataBack unsubscribes once, so overlapping legacy loads
-		// each get a handler.
-		m_stateListener.m_callback += onLoadedDataBack;
+		// One handler answers every load with the slot that it loaded.
+		m_stateListener.m_callback = onLoadedDataBack;
 		PlayGamesPlatform.Instance.LoadState(_key, m_stateListener);
 	}
 	
 	private void OnResultOpenSaveFileForSaved(SavedGameRequestStatus status, ISavedGameMetadata game){
 		if(status == SavedGameRequestStatus.Success){
-			TimeSpan ts = game.TotalTimePlayed.Add(TimeSpan.FromSeconds(Time.time));
+			TimeSpan ts = game.TotalTimePlayed.Add(TimeSpan.FromSeconds(Time.time - m_playedTimeSaved));
 			SaveGame(game, this.tempData, ts);
 			this.tempData = null;
 		}
@@ -409,24 +411,23 @@ public class GameAgent : MonoBehaviour {
 	}
 	
 	private void onLoadedDataBack(bool success, int slot, byte[] data){
-		m_stateListener.m_callback -= onLoadedDataBack;
 		if(success){
 			if(data != null){
 				string readData = GetString(data);
 				if(m_logging){
 					Debug.Log("State Loaded Success! : " + readData);
 				}
-				m_onCloudReturn(success, m_cloudKey, readData);
+				m_onCloudReturn(success, slot, readData);
 			}
 			else{
-				m_onCloudReturn(success, m_cloudKey, null);
+				m_onCloudReturn(success, slot, null);
 			}
 		}
 		else {
 			if(m_logging){
 				Debug.Log("State Loaded Fail!");
 			}
-			m_onCloudReturn(success, m_cloudKey, null);
+			m_onCloudReturn(success, slot, null);
 		}
 		m_cloudKey = -1;
 	}
@@ -441,6 +442,7 @@ public class GameAgent : MonoBehaviour {
 		builder = builder.WithUpdatedPlayedTime(totalPlaytime);
 
 		SavedGameMetadataUpdate updatedMetadata = builder.Build();
+		m_playedTimeSaved = Time.time;
 		try{
 			savedGameClient.CommitUpdate(game, updatedMetadata, savedData, OnSavedGameWritten);
 		}
@@ -498,10 +500,12 @@ public class GameAgent : MonoBehaviour {
 	}
 	
 	private void OnSavedGameOpened(SavedGameRequestStatus status, ISavedGameMetadata game) {
-		// A late open after the timeout still reads data, so callers can get a failure then a
-		// success for one key.
+		// An open that comes after the timeout is dropped, since the timeout already reported failure.
 		if(this.IsInvoking("onTimeOut")){
 			this.CancelInvoke("onTimeOut");
+		}
+		else{
+			return;
 		}
 		if (status == SavedGameRequestStatus.Success) {
 

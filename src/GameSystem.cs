@@ -165,6 +165,7 @@ public class GameSystem : MonoBehaviour
 			{
 				// Keeps the aspect ratio at width 480, e.g. 1080x1920 becomes 480x853.
 				m_screenShotPic = ScaleTexture(screenShot, 480, (int)(480f/_scrWidth * _scrHeight));
+				Destroy(screenShot);
 			}else
 			{
 				m_screenShotPic = screenShot;
@@ -479,14 +480,14 @@ public class GameSystem : MonoBehaviour
 		float _newAspect = 0.75f;
 
 		// For aspects 2:3 and below the width stays 320. Between 2:3 and 3:4 it grows linearly to
-		// 400, e.g. 0.7083 gives 340. Past 3:4 it grows 120 per 0.0833 of aspect.
+		// 400, e.g. 0.7083 gives 340. Past 3:4 it grows on from 400 by 120 per 0.0833 of aspect.
 		if(Camera.main.aspect > _oldAspect && Camera.main.aspect <= _newAspect)
 		{
 			_orthographicResult += ((Camera.main.aspect - _oldAspect) / (_newAspect - _oldAspect)) * 80f;
 		}
 		else if(Camera.main.aspect > _newAspect)
 		{
-			_orthographicResult += ((Camera.main.aspect - _newAspect) / (_newAspect - _oldAspect)) * 120f;
+			_orthographicResult += 80f + ((Camera.main.aspect - _newAspect) / (_newAspect - _oldAspect)) * 120f;
 		}
 
 		// Width divided by twice the aspect gives half the visible height. For 9:16 that is 320 /
@@ -695,13 +696,11 @@ public class GameSystem : MonoBehaviour
 			Time.timeScale = 1f;
 		}
 
-		// The display handler removes itself when it fires, so it is removed here only while the
-		// timeout is still pending.
 		if(IsInvoking("closeCBNoResponse"))
 		{
 			CancelInvoke("closeCBNoResponse");
-			Chartboost.didDisplayMoreApps -= onDisplayMoreApps;
 		}
+		Chartboost.didDisplayMoreApps -= onDisplayMoreApps;
 
 		m_showMoreGames = false;
 		//close more apps callback

@@ -276,9 +276,11 @@ public class IAPAgent
             return;
         }
         
-        // No guard against a pending restore; a second call replaces the first callback and the
-        // first caller is never answered.
-        m_restoreCallback = callback;
+        // A call while a restore is pending joins it; the one query answers every caller.
+        m_restoreCallback += callback;
+        if (m_isRestoring) {
+            return;
+        }
         m_isRestoring = true;
         
         // Uses the identifiers saved by requestIAPProduct, so that call must succeed first.

@@ -387,9 +387,11 @@ public class PopUpManager : MonoSingleton<PopUpManager> {
 
         if (m_callBack != null)
         {
-            m_callBack();
-            // Cleared after the call so a later fade-in without a new callback calls nothing.
+            // Cleared before the call so a later fade-in without a new callback calls nothing, and
+            // a callback that starts another fade keeps that fade's callback.
+            GlobalDefination.onVoidFunction callBack = m_callBack;
             m_callBack = null;
+            callBack();
         }
     }
 

@@ -46,7 +46,7 @@ public class SpriteButtonAlienCollection : SpriteButtonBasic
 		if(messagee != null && message != GlobalDefination.ControllerAction.none)
 		{
 			messagee.SendMessage(message.ToString(), m_index);
-			MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.BUTTON);
+			MonoSingleton<AudioManager>.Instance.PlaySoundEffect(m_clickId);
 		}
 	}
 

@@ -9,6 +9,7 @@ public class SpriteButtonAnimation : SpriteButtonBasic
 	protected int m_aniIndex;
 
 	protected Vector3 m_oriPos;
+	protected IEnumerator m_animation;
 
 	protected override void readyBasicSpriteSetup()
 	{
@@ -49,13 +50,14 @@ public class SpriteButtonAnimation : SpriteButtonBasic
 		m_transform.localPosition = m_oriPos;
 		// Bobs 8 units up and back forever, 1 s per leg.
 		Holoville.HOTween.HOTween.To(m_transform, 1f, new Holoville.HOTween.TweenParms().Ease(Holoville.HOTween.EaseType.EaseInOutSine).Prop("localPosition", m_oriPos + new Vector3(0f, 8f, 0f)).Loops(-1, Holoville.HOTween.LoopType.YoyoInverse));
-		StartCoroutine(playAnimation());
+		m_animation = playAnimation();
+		StartCoroutine(m_animation);
 	}
 	
 	void OnDisable()
 	{
 		Holoville.HOTween.HOTween.Kill(m_transform);
-		StopCoroutine(playAnimation());
+		StopCoroutine(m_animation);
 	}
 
 	IEnumerator playAnimation()

@@ -96,6 +96,7 @@ public class SpriteButtonBasic : BasicUnitySpriteSetup
 		setAvailable(_enable);
 		if(_enable)
 		{
+			m_isDisabled = false;
       	    m_renderer.color = new Color(1f, 1f, 1f, 1f);
 		}
 		else

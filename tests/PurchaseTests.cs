@@ -125,9 +125,12 @@ public class PurchaseTests
 			GoogleIAB.markOwned(sku(ShopId.ITEM_MAGNET));
 			GoogleIAB.markOwned(sku(ShopId.ITEM_GOLDBOOST));
 			ShopTests.openStore();
-			GameHost.Tap("StoreRestore");
+			EngineHost.Tap(GameObject.Find("StoreRestore"));
+			string[] again = null;
+			IAPAgent.Instance.restorePurchases((code, error, ids) => again = ids.ToArray());
 
 			Assert.Equal(dialog("", StringTable.getString(52)), nextDialog(0));
+			Assert.Equal(new[] { sku(ShopId.ITEM_MAGNET) }, again);
 			Assert.True(PlayerSystem.getInstance().getSetting().isMagnetOn);
 			Assert.False(PlayerSystem.getInstance().getSetting().isGoldBoosterOn());
 			Assert.DoesNotContain(GAAgent.Instance.m_analytics.m_hits, h => h.m_kind == "transaction");

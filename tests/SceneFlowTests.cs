@@ -112,6 +112,11 @@ public class SceneFlowTests
 		Assert.Equal(Color.white, sprite.color);
 		Assert.True(shown(Pop.POP_HELP));
 		Pops.terminateAllPop();
+		help.GetComponent<SpriteButtonBasic>().setButtonEnabledDim(false);
+		help.GetComponent<SpriteButtonBasic>().setButtonEnabledDim(true);
+		GameHost.Tap("HelpButton");
+		Assert.Equal(Color.white, sprite.color);
+		Pops.terminateAllPop();
 
 		GameSystem.getInstance().m_inputManager.setInputEnable(false);
 		GameHost.Tap("HelpButton");

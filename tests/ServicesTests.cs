@@ -59,7 +59,7 @@ public class ServicesTests
 		agent.connect();
 		EngineHost.RunFor(0.5f);
 		Assert.True(login);
-		Assert.Equal(1, PlayerPrefs.GetInt(ATTEMPTS));
+		Assert.Equal(0, PlayerPrefs.GetInt(ATTEMPTS));
 		Assert.Equal("Local Player", agent.getAccountName());
 		Assert.True(agent.isSameAccount());
 
@@ -77,7 +77,12 @@ public class ServicesTests
 		EngineHost.RunFor(1f);
 		agent.loadLegacyCloudData(1);
 		EngineHost.RunFor(1f);
-		Assert.Equal("score True board 1234;achievement True first;achievement True steps;cloud True 1 gold=5;cloud True 1 gold=5;", answers);
+		agent.saveCloudData(2, "gold=6");
+		EngineHost.RunFor(1f);
+		agent.loadLegacyCloudData(1);
+		agent.loadLegacyCloudData(2);
+		EngineHost.RunFor(1f);
+		Assert.Equal("score True board 1234;achievement True first;achievement True steps;cloud True 1 gold=5;cloud True 1 gold=5;cloud True 1 gold=5;cloud True 2 gold=6;", answers);
 
 		agent.logout();
 		Assert.Equal(0, PlayerPrefs.GetInt(ATTEMPTS));
@@ -122,7 +127,7 @@ public class ServicesTests
 		Assert.Equal("2 none", connect(false));
 		Assert.Equal("0 False", connect(true));
 		EngineHost.Network = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Assert.Equal("1 True", connect(false));
+		Assert.Equal("0 True", connect(false));
 
 		GameHost.Fresh();
 		EngineHost.Platform = RuntimePlatform.WindowsPlayer;

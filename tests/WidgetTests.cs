@@ -243,9 +243,12 @@ public class WidgetTests
 		Assert.Equal(("alien_05_silhouette", false), (spriteTile.m_script.m_textureName, on(spriteTile.m_textObject)));
 		Assert.Equal(("alien_07", true, "3"), (meshTile.m_script.m_textureName, on(meshTile.m_textObject), meshTile.m_textObject.text));
 		entry.setSelected(true);
+		meshTile.setButtonDisabled();
+		Step();
+		meshTile.setButtonEnabled();
 		foreach(Component button in new Component[] { spriteTile, meshTile, entry, boost })
 			Tap(button.gameObject);
-		Assert.Equal(GlobalDefination.DIM_COLOR, color(entry));
+		Assert.Equal((GlobalDefination.DIM_COLOR, Color.white), (color(entry), color(meshTile)));
 		PressOn(tab.gameObject);
 		Step();
 		Assert.Equal(new object[] { 4, 6, PowerSelection.NONE, 2, "tap" }, to.GetComponent<Receiver>().got);

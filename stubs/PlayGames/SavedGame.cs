@@ -19,6 +19,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public interface ISavedGameMetadata
 	{
+		string Filename { get; }
 		bool IsOpen { get; }
 		TimeSpan TotalTimePlayed { get; }
 	}
@@ -68,6 +69,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			public string m_name;
 			public int m_version;
 			public byte[] m_data = new byte[0];
+			public string Filename { get { return m_name; } }
 			public bool IsOpen { get; set; }
 			public TimeSpan TotalTimePlayed { get; set; }
 		}
