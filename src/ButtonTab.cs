@@ -43,18 +43,18 @@ public class ButtonTab : ButtonBasic {
 
     protected void updateTexture()
     {
-        Texture2D whiteFlash = null;
+        Texture2D tabTexture = null;
 		
         if (m_onOff)
         {
-            whiteFlash = (Texture2D)LocalizationSystem.getAssetTexture(m_tabOnTex);
+            tabTexture = (Texture2D)LocalizationSystem.getAssetTexture(m_tabOnTex);
 			
         }
         else
         {
-            whiteFlash = (Texture2D)LocalizationSystem.getAssetTexture(m_tabOffTex);
+            tabTexture = (Texture2D)LocalizationSystem.getAssetTexture(m_tabOffTex);
         }
 
-        ((MeshRenderer)gameObject.GetComponent(typeof(MeshRenderer))).material.mainTexture = whiteFlash;
+        ((MeshRenderer)gameObject.GetComponent(typeof(MeshRenderer))).material.mainTexture = tabTexture;
     }
 }

@@ -283,15 +283,15 @@ public class GameAgent : MonoBehaviour {
 			}
 		});
 	}
-	public void submitIncrementAchievement(string _achievementId, float _var1){
+	public void submitIncrementAchievement(string _achievementId, float _steps){
 		if(!m_runnable || !Social.Active.localUser.authenticated){
 			return;
 		}
 		// The float is truncated toward zero, so 2.9 increments by 2 and anything below 1 sends
 		// nothing and gets no callback.
-		int n1 = (int)_var1;
-		if(n1 > 0){
-			PlayGamesPlatform.Instance.IncrementAchievement(_achievementId, n1, (bool success) => {
+		int steps = (int)_steps;
+		if(steps > 0){
+			PlayGamesPlatform.Instance.IncrementAchievement(_achievementId, steps, (bool success) => {
 				if(m_achievementCallback == null){
 					return;
 				}

@@ -243,9 +243,9 @@ public class GameSystem : MonoBehaviour
 	{
 		m_instance.gameObject.GetComponent<InputManager>().resetScene();
 	}
-	public void setInputManagerBoard(GameObject _temp)
+	public void setInputManagerBoard(GameObject _board)
 	{
-		m_instance.gameObject.GetComponent<InputManager>().setBoard(_temp);
+		m_instance.gameObject.GetComponent<InputManager>().setBoard(_board);
 	}
 	public bool randomGoldenFairyReward(out int _amount)
 	{

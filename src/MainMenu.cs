@@ -304,8 +304,8 @@ public class MainMenu : MonoBehaviour {
             // The stored value holds ticks of the next allowed UTC time. If it is not a number,
             // long.Parse throws.
             long tick = long.Parse(PlayerPrefs.GetString ("hFairy"));
-            System.DateTime prevT = new System.DateTime( tick);
-            if (System.DateTime.UtcNow < prevT)
+            System.DateTime nextAllowedTime = new System.DateTime( tick);
+            if (System.DateTime.UtcNow < nextAllowedTime)
             {
                 return false;
             }
@@ -322,9 +322,9 @@ public class MainMenu : MonoBehaviour {
     {
         // The 900 second cooldown starts whether the player watched or declined. For example, a
         // choice at 12:00 UTC allows the fairy again at 12:15 UTC.
-        System.DateTime nextt = System.DateTime.UtcNow.AddSeconds(900d);
+        System.DateTime nextAllowedTime = System.DateTime.UtcNow.AddSeconds(900d);
 
-        PlayerPrefs.SetString("hFairy", nextt.Ticks.ToString());
+        PlayerPrefs.SetString("hFairy", nextAllowedTime.Ticks.ToString());
         
     }
    
