@@ -205,7 +205,7 @@ public class GameSystem : MonoBehaviour
 			// px % targetWidth is the column and floor(px / targetWidth) the row of the flattened
 			// pixel array.
 			rpixels[px] = source.GetPixelBilinear(incX*(      ((float)px) % targetWidth),
-			                                      incY*((float)Mathf.Floor(px/targetWidth))
+			                                      incY*(Mathf.Floor(px/targetWidth))
 			                                      );
 		}
 		// now we apply our new calculated pixels to our layer

@@ -663,9 +663,7 @@ public class ShopSystem : MonoBehaviour {
 						inAppPurchaseSuccess(_restoreProducts[i], string.Empty);
 				}
 
-				string text = StringTable.getString(52);
-
-				PluginAgent.Instance.callDialogBox(string.Empty, text, StringTable.getString(49), null, true);
+				PluginAgent.Instance.callDialogBox(string.Empty, StringTable.getString(52), StringTable.getString(49), null, true);
 
 				MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.ITEMS_PURCHASED);
 

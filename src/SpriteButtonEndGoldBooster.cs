@@ -17,8 +17,7 @@ public class SpriteButtonEndGoldBooster : SpriteButtonWithText
 	/// </summary>
 	public void setGoldBoosterSprite()
 	{
-		GameObject temp = LocalizationSystem.getAssetPrefab(m_prefabName);	
-		m_textsUI = temp.GetComponent<TextsUI>();
+		m_textsUI = LocalizationSystem.getAssetPrefab(m_prefabName).GetComponent<TextsUI>();
 		m_textsUI.gameObject.transform.parent = gameObject.transform;
 		// The label sits 0.01 in front of the button along z.
 		m_textsUI.gameObject.transform.localPosition = new Vector3(0, 0, -0.01f);
