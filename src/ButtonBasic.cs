@@ -25,7 +25,7 @@ public class ButtonBasic : BasicSpriteSetup {
     public virtual bool onMouseEnter()
     {
         if (!m_noMouseOver)
-            m_renderer.material.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+            m_renderer.material.color = GlobalDefination.DIM_COLOR;
 
         return true;
     }
@@ -66,7 +66,7 @@ public class ButtonBasic : BasicSpriteSetup {
     {
         setAvailable(false);
 
-        m_renderer.material.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+        m_renderer.material.color = GlobalDefination.DIM_COLOR;
         m_isDisabled = true;
     }
 
@@ -99,7 +99,7 @@ public class ButtonBasic : BasicSpriteSetup {
         else
         {
             m_isDisabled = true;
-            m_renderer.material.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+            m_renderer.material.color = GlobalDefination.DIM_COLOR;
         }
     }
 

@@ -12,7 +12,7 @@ public class ButtonPlatformGold : ButtonToggle {
     public override bool onMouseEnter()
     {
         base.onMouseEnter();
-        m_textObject.GetComponent<Renderer>().material.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+        m_textObject.GetComponent<Renderer>().material.color = GlobalDefination.DIM_COLOR;
 
         return true;
     }

@@ -86,7 +86,7 @@ public class ButtonShopEntry : ButtonBasic {
     {
         if (m_buyIcon.gameObject.activeInHierarchy)
         {
-            m_buyIcon.GetComponent<Renderer>().material.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+            m_buyIcon.GetComponent<Renderer>().material.color = GlobalDefination.DIM_COLOR;
         }
 
         return base.onMouseEnter();

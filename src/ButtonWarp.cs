@@ -86,8 +86,8 @@ public class ButtonWarp : ButtonBasic
 		// right away and returns false, except while a magnet is being targeted.
 		if(!PlayerSystem.getInstance().getGameData().isWarpActive())
 		{
-			m_btnActive.GetComponent<Renderer>().material.color = new Color(.5f, .5f, .5f, 1f);
-			m_btnFill.GetComponent<Renderer>().material.color = new Color(.5f, .5f, .5f, 1f);
+			m_btnActive.GetComponent<Renderer>().material.color = GlobalDefination.DIM_COLOR;
+			m_btnFill.GetComponent<Renderer>().material.color = GlobalDefination.DIM_COLOR;
 			return true;
 		}
 		else

@@ -17,7 +17,7 @@ public class ButtonWithText : ButtonBasic
 	
 	public override bool onMouseEnter()
 	{
-		m_textObject.GetComponent<Renderer>().material.color = new Color(.5f, .5f, .5f, 1f);
+		m_textObject.GetComponent<Renderer>().material.color = GlobalDefination.DIM_COLOR;
 		return base.onMouseEnter();
 	}
 	

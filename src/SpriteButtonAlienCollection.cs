@@ -55,7 +55,7 @@ public class SpriteButtonAlienCollection : SpriteButtonBasic
 		if(m_noMouseOver == false)
 		{
 			// Tints the alien tile's material rather than the button's sprite renderer.
-			m_script.GetComponent<Renderer>().material.color = new Color(0.5f,0.5f,0.5f,1f);
+			m_script.GetComponent<Renderer>().material.color = GlobalDefination.DIM_COLOR;
 		}
 		return true;
 	}

@@ -36,7 +36,7 @@ public class SpriteButtonBasic : BasicUnitySpriteSetup
 	{
 		if(m_noMouseOver == false && m_renderer != null)
 		{
-			m_renderer.color = new Color(0.5f,0.5f,0.5f,1f);
+			m_renderer.color = GlobalDefination.DIM_COLOR;
 		}
 		return true;
 	}
@@ -77,7 +77,7 @@ public class SpriteButtonBasic : BasicUnitySpriteSetup
 	public virtual void setButtonDisabled()
 	{
 		setAvailable(false);
-		m_renderer.color = new Color(0.5f,0.5f,0.5f,1f);
+		m_renderer.color = GlobalDefination.DIM_COLOR;
 		m_isDisabled = true;
 	}
 	
@@ -102,7 +102,7 @@ public class SpriteButtonBasic : BasicUnitySpriteSetup
 		else
 		{
 			m_isDisabled = true;
-	        m_renderer.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+	        m_renderer.color = GlobalDefination.DIM_COLOR;
 		}
     }
 	

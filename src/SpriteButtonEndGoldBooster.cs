@@ -27,7 +27,7 @@ public class SpriteButtonEndGoldBooster : SpriteButtonWithText
 	public override bool onMouseEnter() // return false if no need to show specific text
 	{
 		m_textsUI.onMouseEnter();
-		m_textObject.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+		m_textObject.color = GlobalDefination.DIM_COLOR;
 		return base.onMouseEnter();
 		
 	}
